@@ -46,9 +46,9 @@ public class FauxGravityController : MonoBehaviour {
 		fauxgravityScript = GetComponent<FauxGravity>();
 		if (moveType == MoveType.ThirdFreezeAcceleration)
 		{
-			// The first tilt reading becomes the neutral pose; tilting is measured as change from
-			// the previous step.
-			acceValue = Input.acceleration;
+			// The first tilt reading, scaled by 5 as FixedUpdate reads it, becomes the neutral pose;
+			// tilting is measured as change from the previous step.
+			acceValue = Input.acceleration * 5;
 		}
 
 		touchDist = 0;

@@ -55,26 +55,28 @@ public class FauxParticleEmitter : MonoBehaviour
 				// is never lowered.
 				if ((onceCounter < particleMaxCount)&&(DateTime.Now > nextEmitTime))
 				{
-					CreateParticle();
 					nextEmitTime = DateTime.Now.AddMilliseconds(EmitTimeSpan);
-					onceCounter ++;
-					foreverCounter ++;
+					if (CreateParticle())
+					{
+						onceCounter ++;
+						foreverCounter ++;
+					}
 				}
 			}
 			
 			else if((foreverCounter < particleMaxCount)&&(DateTime.Now > nextEmitTime))
 			{
-				CreateParticle();
 				nextEmitTime = DateTime.Now.AddMilliseconds(EmitTimeSpan);
 				
-				foreverCounter ++;
+				if (CreateParticle())
+					foreverCounter ++;
 
 			}
 
 		}	
 		
 		//Create and emitt a particle
-		private void CreateParticle(){
+		private bool CreateParticle(){
 			
 				//instantiate a new particle
 				Rigidbody newParticle = (Rigidbody)Instantiate(ParticleRigibody, transform.position, Quaternion.identity);
@@ -87,7 +89,7 @@ public class FauxParticleEmitter : MonoBehaviour
 				{
 					//particle doesn't have a valid script attached, get rid of it
 					Destroy(newParticle.gameObject);
-					return;
+					return false;
 				}
 				else
 				{
@@ -131,7 +133,7 @@ public class FauxParticleEmitter : MonoBehaviour
 					* fauxGravity 
 					* newParticle.mass 
 					* (EmitterForce + UnityEngine.Random.Range(0,forceRand)));
-				
+				return true;
 		}
 		
 		//public function to let particles externally determine the geocentric aspects

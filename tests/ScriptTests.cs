@@ -154,6 +154,19 @@ public class ScriptTests
 	}
 
 	[Fact]
+	public void EmitterDoesNotCountAPrefabWithoutFauxParticle()
+	{
+		GameObject prefab = new GameObject("particle");
+		prefab.AddComponent<Rigidbody>();
+		prefab.SetActive(false);
+		FauxParticleEmitter emitter = Emitter(null, Vector3.up, prefab, EmitterType.Forever);
+		emitter.EmitTimeSpan = 0;
+		Engine.Step(5);
+		Assert.Equal(0, emitter.ParticleCounter);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<Rigidbody>());
+	}
+
+	[Fact]
 	public void FpsKeyTurnsWalksStopsAtObstaclesAndJumpsFromTheGround()
 	{
 		FauxGravityController player = Player(MoveType.FpsKey);
@@ -206,23 +219,24 @@ public class ScriptTests
 	[Fact]
 	public void ThirdFreezeAccelerationMovesOnTiltChangesAndJumpsOnTouch()
 	{
-		Input.acceleration = new Vector3(0, 0, -0.8f);
+		// A device held still at a tilt is the neutral pose.
+		Input.acceleration = new Vector3(0, -0.6f, -0.8f);
 		FauxGravityController player = Player(MoveType.ThirdFreezeAcceleration);
 		Engine.Step(2);
 		Assert.Equal(Vector3.zero, player.MoveDirection);
 		Vector3 start = player.transform.position;
-		Input.acceleration = new Vector3(0.1f, 0, -0.8f);
+		Input.acceleration = new Vector3(0.1f, -0.6f, -0.8f);
 		Engine.Step(1);
 		Assert.Equal(new Vector3(0.5f, 0, 0), player.RotationDirection);
 		Engine.Step(1);
 		Assert.Equal(new Vector3(0.5f, 0, 0), player.RotationDirection);
 		Assert.InRange(player.transform.position.x - start.x, 0.15f, 0.25f);
-		Input.acceleration = new Vector3(0.3f, 0, -0.8f);
+		Input.acceleration = new Vector3(0.3f, -0.6f, -0.8f);
 		Engine.Step(1);
 		Assert.Equal(new Vector3(1, 0, 0), player.RotationDirection);
-		Input.acceleration = new Vector3(0.1f, 0, -0.8f);
+		Input.acceleration = new Vector3(0.1f, -0.6f, -0.8f);
 		Engine.Step(1);
-		Input.acceleration = new Vector3(0.108f, 0, -0.8f);
+		Input.acceleration = new Vector3(0.108f, -0.6f, -0.8f);
 		Engine.Step(1);
 		Assert.Equal(Vector3.zero, player.MoveDirection);
 		Input.SetTouches(new Touch { phase = TouchPhase.Began });
