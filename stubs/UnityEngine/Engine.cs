@@ -112,7 +112,7 @@ namespace UnityEngine
 		static void SendBoth((SphereCollider, SphereCollider) pair, string message)
 		{
 			foreach (GameObject owner in new[] { pair.Item1.gameObject, pair.Item2.gameObject })
-				if (owner.active && !owner.destroyed && Engine.scene.Contains(owner))
+				if (owner.active && !owner.destroyed)
 					foreach (MonoBehaviour behaviour in owner.components.OfType<MonoBehaviour>().ToArray())
 						Engine.Send(behaviour, message, new Collision());
 		}

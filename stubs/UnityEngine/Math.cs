@@ -92,9 +92,9 @@ namespace UnityEngine
 
 		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
 		{
-			Vector3 from = fromDirection.normalized;
-			Vector3 axis = Vector3.Cross(from, toDirection.normalized);
-			float w = 1 + Vector3.Dot(from, toDirection.normalized);
+			Vector3 from = fromDirection.normalized, to = toDirection.normalized;
+			Vector3 axis = Vector3.Cross(from, to);
+			float w = 1 + Vector3.Dot(from, to);
 			if (w < 1e-6f)
 			{
 				// Opposite directions: half a turn about any axis square to them.
