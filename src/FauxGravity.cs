@@ -14,6 +14,7 @@ public class FauxGravity : MonoBehaviour
 		public float GroundedDrag = 1;				// lower value allows more sliding once the object is grounded
 
 		private bool grounded;						// Set on collision detection to be used by other scripts
+		private int contacts;						// How many colliders touch us now
 		private Vector3 gravityUp;					// Similar to Transform.Up to store the direction away from the "Center" 
 		private Vector3 localUp;					// Custom version of gravityUp for third person control
 		private Vector3 localForward;
@@ -34,15 +35,16 @@ public class FauxGravity : MonoBehaviour
 		{
 				// Any contact counts as ground, including walls or other bodies touching from the
 				// side.
+				contacts ++;
 				grounded = true;	
 		}
 						
 		//Falling
 		void OnCollisionExit(Collision c)
 		{
-				// With two contacts at once, leaving one clears the flag even while the other
-				// still touches.
-				grounded = false;	
+				// The flag clears only when the last contact ends.
+				contacts --;
+				grounded = contacts > 0;	
 		}
 
 		//Adjust the "Gravity" of the Player/NPC then rotate them to Align with the nearest surface

@@ -321,7 +321,7 @@ public class FauxGravityController : MonoBehaviour {
                 if (Input.GetKey(jumpKeyCode) && canJump)
                 {
                     // Add a velocity straight up, with the strength based on our jumpHeight
-                    rigidbody.velocity = rigidbody.velocity + (transform.up * Mathf.Sqrt(jumpHeight * fauxgravityScript.fauxGravity));
+                    rigidbody.velocity = rigidbody.velocity + (transform.up * Mathf.Sqrt(2 * jumpHeight * fauxgravityScript.fauxGravity));
                     jumping = true;
                 }
             }
@@ -338,7 +338,7 @@ public class FauxGravityController : MonoBehaviour {
                     if (ttouch.phase == TouchPhase.Began && canJump)
                     {
                         // Add a velocity straight up, with the strength based on our jumpHeight
-                        rigidbody.velocity = rigidbody.velocity + (transform.up * Mathf.Sqrt(jumpHeight * fauxgravityScript.fauxGravity));
+                        rigidbody.velocity = rigidbody.velocity + (transform.up * Mathf.Sqrt(2 * jumpHeight * fauxgravityScript.fauxGravity));
                         jumping = true;
                     }
                 }

@@ -78,6 +78,13 @@ public class ScriptTests
 		StepUntil(() => body.Grounded);
 		Engine.Step(1);
 		Assert.Equal(3, body.rigidbody.drag);
+		// Leaving a wall while still on the ground keeps the body grounded.
+		GameObject wall = Sphere("wall", body.transform.position + new Vector3(1, 0, 0), 0.5f);
+		Engine.Step(1);
+		wall.transform.position = new Vector3(0, 20, 0);
+		Engine.Step(2);
+		Assert.True(body.Grounded);
+		Assert.Equal(3, body.rigidbody.drag);
 		body.rigidbody.velocity = new Vector3(0, 20, 0);
 		Engine.Step(2);
 		Assert.False(body.Grounded);
