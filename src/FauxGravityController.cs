@@ -127,22 +127,22 @@ public class FauxGravityController : MonoBehaviour {
 		{
 				float iHTilt = 0;
 				float iVTilt = 0;
-				Vector3 acceptValueBuffer = Input.acceleration;
+				Vector3 acceValueBuffer = Input.acceleration;
 				// Scaling by 5 means a 0.2 change in raw acceleration already reaches the clamp of
 				// 1.
-				acceptValueBuffer *= 5;
+				acceValueBuffer *= 5;
 
 				// The sign of the differences flips with z so tilt feels the same whether the
 				// screen faces up or down.
-				if(acceptValueBuffer.z>0)
+				if(acceValueBuffer.z>0)
 				{
-					iHTilt = acceValue.x - acceptValueBuffer.x;
-					iVTilt = acceValue.y - acceptValueBuffer.y;
+					iHTilt = acceValue.x - acceValueBuffer.x;
+					iVTilt = acceValue.y - acceValueBuffer.y;
            		} 
 				else
 				{
-				    iHTilt = acceptValueBuffer.x - acceValue.x;
-                    iVTilt = acceptValueBuffer.y - acceValue.y;
+				    iHTilt = acceValueBuffer.x - acceValue.x;
+                    iVTilt = acceValueBuffer.y - acceValue.y;
 				}
 
 				// Tilt adds to last step's direction, so a held tilt keeps moving, clamped to
@@ -168,7 +168,7 @@ public class FauxGravityController : MonoBehaviour {
 				}
 
 				// Store this step's reading so next step measures only the new change.
-				acceValue = acceptValueBuffer;
+				acceValue = acceValueBuffer;
 
 				// A dead zone of 0.05 on each axis stops sensor noise from creeping the character.
 				if (iHTilt > 0.05 || iHTilt < -0.05 || iVTilt>0.05 || iVTilt<-0.05)
@@ -211,28 +211,28 @@ public class FauxGravityController : MonoBehaviour {
 			if(Input.touchCount == 1)
 			{
 				
-				Touch ttouch = Input.GetTouch(0);
+				Touch touch = Input.GetTouch(0);
 	
-				if(ttouch.phase == TouchPhase.Began)
+				if(touch.phase == TouchPhase.Began)
 	    		{
-				        startPos = ttouch.position;
+				        startPos = touch.position;
 				}
 
-				if(ttouch.phase == TouchPhase.Ended)
+				if(touch.phase == TouchPhase.Ended)
 				{
-					endPos = ttouch.position;
+					endPos = touch.position;
 					touchDist = Vector2.Distance(startPos, endPos);
 				}
 
 				// Any drag faster than 5 pixels per frame turns at full TurnSpeed; only the sign
 				// of x matters, not its size.
-				if( ttouch.deltaPosition.magnitude > 5.0f)
+				if( touch.deltaPosition.magnitude > 5.0f)
 	            {
-					if(ttouch.deltaPosition.x > 0.0f)
+					if(touch.deltaPosition.x > 0.0f)
 					{
 						transform.Rotate( 0, 1 * TurnSpeed * Time.deltaTime, 0.0f);
 					}
-					else if(ttouch.deltaPosition.x <0.0f)
+					else if(touch.deltaPosition.x <0.0f)
 					{
 						transform.Rotate( 0, -1 * TurnSpeed * Time.deltaTime, 0.0f);
 					}
@@ -333,9 +333,9 @@ public class FauxGravityController : MonoBehaviour {
                 {
 
 
-                    Touch ttouch = Input.GetTouch(0);
+                    Touch touch = Input.GetTouch(0);
 
-                    if (ttouch.phase == TouchPhase.Began && canJump)
+                    if (touch.phase == TouchPhase.Began && canJump)
                     {
                         // Add a velocity straight up, with the strength based on our jumpHeight
                         rigidbody.velocity = rigidbody.velocity + (transform.up * Mathf.Sqrt(2 * jumpHeight * fauxgravityScript.fauxGravity));
