@@ -1,4 +1,4 @@
-// The start: builds one scene from the real classes and runs the stand-in engine's loop, as Unity would with a scene.
+// Example: builds one scene from the real classes and runs the stand-in engine's loop, as Unity would with a scene.
 using System;
 using UnityEngine;
 
